@@ -924,12 +924,12 @@ namespace QuaveLio.Helper.Forms
                     break;
             }
 
-            // Narrow or short buttons can drive these sizes negative, so they are floored at zero
-            // and the text is then not drawn.
+            // Narrow or short buttons can drive the text and image sizes negative, so they are
+            // floored at zero and that part is then not drawn.
             if (textRect.Width < 0) textRect.Width = 0;
             if (textRect.Height < 0) textRect.Height = 0;
-            if (textRect.Width < 0) textRect.Width = 0;
-            if (textRect.Height < 0) textRect.Height = 0;
+            if (imageRect.Width < 0) imageRect.Width = 0;
+            if (imageRect.Height < 0) imageRect.Height = 0;
         }
 
         #endregion

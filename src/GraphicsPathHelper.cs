@@ -11,6 +11,64 @@ namespace QuaveLio.Helper.Forms
     {
         #region public function
         /// <summary>
+        /// 创建圆角矩形路径
+        /// </summary>
+        /// <param name="rect">矩形</param>
+        /// <param name="radius">圆角半径</param>
+        /// <param name="style">哪些角为圆角</param>
+        /// <param name="correction">是否修正（用于画笔描边：右边和下边向内一像素）</param>
+        /// <returns>路径</returns>
+        public static GraphicsPath CreatePath(Rectangle rect, int radius, RoundStyle style, bool correction)
+        {
+            GraphicsPath path = new GraphicsPath();
+            int diameter = radius * 2;
+            int offset = correction ? 1 : 0;
+            int right = rect.Right - offset;
+            int bottom = rect.Bottom - offset;
+
+            // Corners go clockwise from the top left; a square corner is a single point, which
+            // the path joins to its neighbours with straight lines.
+            if ((style & RoundStyle.TopLeft) != 0)
+            {
+                path.AddArc(rect.X, rect.Y, diameter, diameter, 180F, 90F);
+            }
+            else
+            {
+                path.AddLine(rect.X, rect.Y, rect.X, rect.Y);
+            }
+
+            if ((style & RoundStyle.TopRight) != 0)
+            {
+                path.AddArc(right - diameter, rect.Y, diameter, diameter, 270F, 90F);
+            }
+            else
+            {
+                path.AddLine(right, rect.Y, right, rect.Y);
+            }
+
+            if ((style & RoundStyle.BottomRight) != 0)
+            {
+                path.AddArc(right - diameter, bottom - diameter, diameter, diameter, 0F, 90F);
+            }
+            else
+            {
+                path.AddLine(right, bottom, right, bottom);
+            }
+
+            if ((style & RoundStyle.BottomLeft) != 0)
+            {
+                path.AddArc(rect.X, bottom - diameter, diameter, diameter, 90F, 90F);
+            }
+            else
+            {
+                path.AddLine(rect.X, bottom, rect.X, bottom);
+            }
+
+            path.CloseFigure();
+            return path;
+        }
+
+        /// <summary>
         /// 测量路径在图面上的像素大小
         /// </summary>
         /// <param name="graphics">绘图图面</param>
