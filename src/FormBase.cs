@@ -338,6 +338,7 @@ namespace QuaveLio.Helper.Forms
                 if (base.ShowIcon != value)
                 {
                     base.ShowIcon = value;
+                    CreateWndlessControls(RealClientRect);
                     this.Invalidate();
                 }
             }

@@ -13,5 +13,23 @@ namespace QuaveLio.Helper.Win32
         /// </summary>
         [DllImport("user32.dll")]
         public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+        /// <summary>
+        /// 投递消息，不等待处理
+        /// </summary>
+        [DllImport("user32.dll")]
+        public static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+        /// <summary>
+        /// 获取窗口的系统菜单
+        /// </summary>
+        [DllImport("user32.dll")]
+        public static extern IntPtr GetSystemMenu(IntPtr hWnd, bool revert);
+
+        /// <summary>
+        /// 显示弹出菜单
+        /// </summary>
+        [DllImport("user32.dll")]
+        public static extern IntPtr TrackPopupMenu(IntPtr hMenu, int flags, int x, int y, int reserved, IntPtr hWnd, IntPtr rect);
     }
 }
