@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using QuaveLio.Helper.Forms.ControlStyle;
@@ -89,17 +88,6 @@ namespace QuaveLio.Helper.Forms.Tests
             {
                 return bmp.GetPixel(bmp.Width / 2, bmp.Height / 2);
             }
-        }
-
-        private static bool Pump(Func<bool> done, int milliseconds)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < milliseconds)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(5);
-            }
-            return done();
         }
 
         [Fact]
@@ -306,22 +294,22 @@ namespace QuaveLio.Helper.Forms.Tests
                 button.Fader.Completed += delegate { completed++; };
 
                 button.HoverIn();
-                Assert.True(Pump(() => completed == 1, 3000));
+                Assert.True(Ui.Pump(() => completed == 1, 3000));
                 Assert.Equal(10, updates);
                 Assert.Equal(10, button.Fader.CurrentFrame);
                 Assert.Equal(ControlState.Hover, button.State);
 
                 button.HoverOut();
-                Assert.True(Pump(() => completed == 2, 3000));
+                Assert.True(Ui.Pump(() => completed == 2, 3000));
                 Assert.Equal(20, updates);
                 Assert.Equal(0, button.Fader.CurrentFrame);
                 Assert.Equal(ControlState.Normal, button.State);
 
                 button.HoverIn();
-                Assert.True(Pump(() => updates >= 22, 3000));
+                Assert.True(Ui.Pump(() => updates >= 22, 3000));
                 button.Down();
                 int frame = button.Fader.CurrentFrame;
-                Pump(() => false, 200);
+                Ui.Pump(() => false, 200);
                 Assert.Equal(frame, button.Fader.CurrentFrame);
                 Assert.Equal(2, completed);
                 Assert.Equal(ControlState.Pressed, button.State);

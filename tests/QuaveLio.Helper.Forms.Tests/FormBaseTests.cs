@@ -89,21 +89,10 @@ namespace QuaveLio.Helper.Forms.Tests
                 return this.Send(WindowMessage.WM_NCHITTEST, IntPtr.Zero, (IntPtr)((p.Y << 16) | (p.X & 0xFFFF))).ToInt32();
             }
 
-            public void Move(int x, int y, MouseButtons button = MouseButtons.None) { this.OnMouseMove(new MouseEventArgs(button, 0, x, y, 0)); }
+            public void MoveTo(int x, int y, MouseButtons button = MouseButtons.None) { this.OnMouseMove(new MouseEventArgs(button, 0, x, y, 0)); }
             public void Down(int x, int y) { this.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
             public void Up(int x, int y) { this.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
             public void Out() { this.OnMouseLeave(EventArgs.Empty); }
-        }
-
-        private static bool Pump(Func<bool> done, int milliseconds)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < milliseconds)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(5);
-            }
-            return done();
         }
 
         [Fact]
@@ -177,7 +166,7 @@ namespace QuaveLio.Helper.Forms.Tests
                 form.ForeColor = Color.Red;
                 form.Icon = SystemIcons.Error;
                 form.Show();
-                form.Move(350, 10);
+                form.MoveTo(350, 10);
                 using (Bitmap bmp = form.Render())
                 {
                     Assert.Equal(new[] { "Close Hover Last 343", "Maximize Normal Middle 313", "Minimize Normal First 283" }, form.Boxes.ToArray());
@@ -211,18 +200,18 @@ namespace QuaveLio.Helper.Forms.Tests
             form.Show();
             WndlessControl close = form.Part("CloseButton");
 
-            form.Move(360, 10);
+            form.MoveTo(360, 10);
             Assert.Equal(ControlState.Hover, close.State);
             Assert.Equal("关闭", form.Tip);
             form.Down(360, 10);
             Assert.Equal(ControlState.Pressed, close.State);
-            form.Move(200, 150, MouseButtons.Left);
+            form.MoveTo(200, 150, MouseButtons.Left);
             Assert.Equal(ControlState.Normal, close.State);
             Assert.Equal("", form.Tip);
             form.Up(200, 150);
             Assert.False(form.IsDisposed);
 
-            form.Move(270, 10);
+            form.MoveTo(270, 10);
             form.Out();
             Assert.Equal(ControlState.Normal, form.Part("HelpButton").State);
             Assert.Equal("", form.Tip);
@@ -232,7 +221,7 @@ namespace QuaveLio.Helper.Forms.Tests
 
             form.Down(360, 10);
             form.Up(360, 10);
-            Assert.True(Pump(() => form.IsDisposed, 3000));
+            Assert.True(Ui.Pump(() => form.IsDisposed, 3000));
         }
 
         [Fact]
