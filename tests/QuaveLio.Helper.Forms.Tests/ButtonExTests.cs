@@ -90,6 +90,32 @@ namespace QuaveLio.Helper.Forms.Tests
             }
         }
 
+        /// <summary>
+        /// 带洋红图片与蓝色文本的按钮
+        /// </summary>
+        private static TestButton TextAndImageButton(Size size, string text, int imageLength, ContentAlignment imageAlign)
+        {
+            ButtonEx.Style.UseFade = false;
+            ButtonEx.Style.ColorBack = SolidLooks();
+            ButtonEx.Style.Text = new TextElement { ForeColor = Color.Blue };
+            Bitmap image = new Bitmap(imageLength, imageLength);
+            using (Graphics g = Graphics.FromImage(image))
+            {
+                g.Clear(Color.Magenta);
+            }
+            TestButton button = new TestButton();
+            button.Size = size;
+            button.Text = text;
+            button.Image = image;
+            button.ImageAlign = imageAlign;
+            return button;
+        }
+
+        private static bool IsTextPixel(Color c)
+        {
+            return c.B > 150 && c.R < 100 && c.G < 100;
+        }
+
         [Fact]
         public void ColorTheme_PaintsEachStateInsideRoundedBorder()
         {
@@ -238,21 +264,9 @@ namespace QuaveLio.Helper.Forms.Tests
         [InlineData(ContentAlignment.BottomCenter, 35, 17, 3, 3, 74, 17)]
         public void TextAndImage_PlacedByImageAlign(ContentAlignment align, int imageX, int imageY, int textLeft, int textTop, int textRight, int textBottom)
         {
-            ButtonEx.Style.UseFade = false;
-            ButtonEx.Style.ColorBack = SolidLooks();
-            ButtonEx.Style.Text = new TextElement { ForeColor = Color.Blue };
-            using (Bitmap image = new Bitmap(10, 10))
-            using (TestButton button = new TestButton())
+            using (TestButton button = TextAndImageButton(new Size(80, 30), "II", 10, align))
             {
-                using (Graphics g = Graphics.FromImage(image))
-                {
-                    g.Clear(Color.Magenta);
-                }
-                button.Size = new Size(80, 30);
                 button.Font = new Font(FontFamily.GenericSansSerif, 7F, FontStyle.Bold);
-                button.Text = "II";
-                button.Image = image;
-                button.ImageAlign = align;
 
                 using (Bitmap bmp = button.Render())
                 {
@@ -266,8 +280,7 @@ namespace QuaveLio.Helper.Forms.Tests
                     {
                         for (int y = 0; y < bmp.Height; y++)
                         {
-                            Color c = bmp.GetPixel(x, y);
-                            if (c.B > 150 && c.R < 100 && c.G < 100)
+                            if (IsTextPixel(bmp.GetPixel(x, y)))
                             {
                                 blue++;
                                 Assert.InRange(x, textLeft, textRight);
@@ -380,20 +393,8 @@ namespace QuaveLio.Helper.Forms.Tests
         [Fact]
         public void CalcRects_NarrowButtonDrawsNeitherImageNorText()
         {
-            ButtonEx.Style.UseFade = false;
-            ButtonEx.Style.ColorBack = SolidLooks();
-            ButtonEx.Style.Text = new TextElement { ForeColor = Color.Blue };
-            using (Bitmap image = new Bitmap(16, 16))
-            using (TestButton button = new TestButton())
+            using (TestButton button = TextAndImageButton(new Size(5, 26), "Text", 16, ContentAlignment.MiddleLeft))
             {
-                using (Graphics g = Graphics.FromImage(image))
-                {
-                    g.Clear(Color.Magenta);
-                }
-                button.Size = new Size(5, 26);
-                button.Text = "Text";
-                button.Image = image;
-                button.ImageAlign = ContentAlignment.MiddleLeft;
                 using (Bitmap bmp = button.Render())
                 {
                     // The image slot would be 5 - 6 = -1 px wide and the text's 5 - 2 - 6: both
@@ -404,7 +405,7 @@ namespace QuaveLio.Helper.Forms.Tests
                         {
                             Color c = bmp.GetPixel(x, y);
                             Assert.NotEqual(Color.Magenta.ToArgb(), c.ToArgb());
-                            Assert.False(c.B > 150 && c.R < 100 && c.G < 100);
+                            Assert.False(IsTextPixel(c));
                         }
                     }
                 }
