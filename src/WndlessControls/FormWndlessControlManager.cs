@@ -80,7 +80,7 @@ namespace QuaveLio.Helper.Forms.WndlessControls
                 WndlessControl pressed = _pressed;
                 _pressed = null;
                 Track(e.Location, false);
-                if (pressed != null && pressed == Find(e.Location))
+                if (pressed != null && pressed == _hover)
                 {
                     pressed.OnClick(EventArgs.Empty);
                 }
