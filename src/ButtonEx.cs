@@ -279,11 +279,14 @@ namespace QuaveLio.Helper.Forms
         }
 
         /// <summary>
-        /// OnPaint is left empty on purpose. All drawing happens in OnPaintBackground, so the base
-        /// Button face is never painted over it.
+        /// OnPaint draws the whole face and does not call the base, so the base Button face is
+        /// never drawn. It runs after every background pass, Mono's ButtonBase pass included.
         /// </summary>
         protected override void OnPaint(PaintEventArgs pevent)
         {
+            Graphics g = pevent.Graphics;
+            Rectangle rect = this.ClientRectangle;
+            DrawButton(g, rect, _controlState);
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
@@ -291,10 +294,6 @@ namespace QuaveLio.Helper.Forms
             // The base paints the parent background first, which makes the transparent corners
             // show what is behind the button.
             base.OnPaintBackground(e);
-
-            Graphics g = e.Graphics;
-            Rectangle rect = this.ClientRectangle;
-            DrawButton(g, rect, _controlState);
         }
 
         protected override void Dispose(bool disposing)

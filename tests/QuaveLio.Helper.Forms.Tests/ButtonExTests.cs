@@ -10,10 +10,21 @@ namespace QuaveLio.Helper.Forms.Tests
     public class ButtonExTests : IDisposable
     {
         /// <summary>
-        /// 测试用按钮：把受保护的绘制与鼠标入口交给测试
+        /// 测试用按钮：放在白色窗体上，把受保护的状态与鼠标入口交给测试
         /// </summary>
         private class TestButton : ButtonEx
         {
+            /// <summary>
+            /// 按钮所在的窗体
+            /// </summary>
+            public readonly Form Host = new Form();
+
+            public TestButton()
+            {
+                this.Host.BackColor = Color.White;
+                this.Host.Controls.Add(this);
+            }
+
             public ControlState State
             {
                 get { return this.ControlState; }
@@ -24,14 +35,13 @@ namespace QuaveLio.Helper.Forms.Tests
                 get { return this.FadeManager; }
             }
 
+            /// <summary>
+            /// 由 Windows Forms 自身的绘制（DrawToBitmap）画出按钮
+            /// </summary>
             public Bitmap Render()
             {
                 Bitmap bmp = new Bitmap(this.Width, this.Height);
-                using (Graphics g = Graphics.FromImage(bmp))
-                {
-                    g.Clear(Color.White);
-                    this.OnPaintBackground(new PaintEventArgs(g, this.ClientRectangle));
-                }
+                this.DrawToBitmap(bmp, this.ClientRectangle);
                 return bmp;
             }
 
@@ -39,6 +49,15 @@ namespace QuaveLio.Helper.Forms.Tests
             public void HoverOut() { this.OnMouseLeave(EventArgs.Empty); }
             public void Down() { this.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)); }
             public void Up() { this.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)); }
+
+            protected override void Dispose(bool disposing)
+            {
+                base.Dispose(disposing);
+                if (disposing)
+                {
+                    this.Host.Dispose();
+                }
+            }
         }
 
         private static readonly Color NormalColor = Color.FromArgb(255, 0, 0);
@@ -176,23 +195,18 @@ namespace QuaveLio.Helper.Forms.Tests
 
                 // A focused button gets the ring only while DrawFocus is on.
                 button.NotifyDefault(false);
-                using (Form form = new Form())
+                button.Host.Show();
+                button.Focus();
+                Application.DoEvents();
+                Assert.True(button.Focused);
+                using (Bitmap bmp = button.Render())
                 {
-                    form.Controls.Add(button);
-                    form.Show();
-                    button.Focus();
-                    Application.DoEvents();
-                    Assert.True(button.Focused);
-                    using (Bitmap bmp = button.Render())
-                    {
-                        AssertColor(Color.FromArgb(236, 180, 107), bmp.GetPixel(37, 1), 30);
-                    }
-                    button.DrawFocus = false;
-                    using (Bitmap bmp = button.Render())
-                    {
-                        AssertColor(NormalColor, bmp.GetPixel(37, 1), 8);
-                    }
-                    form.Controls.Remove(button);
+                    AssertColor(Color.FromArgb(236, 180, 107), bmp.GetPixel(37, 1), 30);
+                }
+                button.DrawFocus = false;
+                using (Bitmap bmp = button.Render())
+                {
+                    AssertColor(NormalColor, bmp.GetPixel(37, 1), 8);
                 }
 
                 // Hover replaces the ring.
@@ -296,11 +310,9 @@ namespace QuaveLio.Helper.Forms.Tests
         [Fact]
         public void Fade_BlendsIntoHoverAndBackAndPressCancels()
         {
-            using (Form form = new Form())
             using (TestButton button = new TestButton())
             {
-                form.Controls.Add(button);
-                form.Show();
+                button.Host.Show();
                 int updates = 0;
                 int completed = 0;
                 button.Fader.Update += delegate { updates++; };
@@ -326,7 +338,6 @@ namespace QuaveLio.Helper.Forms.Tests
                 Assert.Equal(frame, button.Fader.CurrentFrame);
                 Assert.Equal(2, completed);
                 Assert.Equal(ControlState.Pressed, button.State);
-                form.Controls.Remove(button);
             }
         }
 
