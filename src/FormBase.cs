@@ -1176,8 +1176,14 @@ namespace QuaveLio.Helper.Forms
                         WmNcHitTest(ref m);
                         break;
                     // WM_NCPAINT is dropped so the system never paints a standard non-client frame
-                    // over the custom one.
+                    // over the custom one. On Mono it goes to the base: its X11 driver queues the
+                    // next WM_PAINT only once the base has ended the pending non-client paint,
+                    // which for this form draws nothing.
                     case WM_NCPAINT:
+                        if (Type.GetType("Mono.Runtime") != null)
+                        {
+                            base.WndProc(ref m);
+                        }
                         break;
                     // The base is not called, so no non-client area is reserved and the whole
                     // window stays client area.

@@ -166,7 +166,11 @@ namespace QuaveLio.Helper.Forms.Tests
                 form.ForeColor = Color.Red;
                 form.Icon = SystemIcons.Error;
                 form.Show();
+                Assert.True(Ui.Pump(() => form.Boxes.Count > 0, 3000));
                 form.MoveTo(350, 10);
+                // The hover is drawn by the paint that the message loop runs, as on screen.
+                Assert.True(Ui.Pump(() => form.Boxes.Contains("Close Hover Last 343"), 3000));
+                form.Boxes.Clear();
                 using (Bitmap bmp = form.Render())
                 {
                     Assert.Equal(new[] { "Close Hover Last 343", "Maximize Normal Middle 313", "Minimize Normal First 283" }, form.Boxes.ToArray());
