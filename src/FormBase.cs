@@ -834,8 +834,9 @@ namespace QuaveLio.Helper.Forms
             if (WindowState == FormWindowState.Maximized)
             {
                 // When the maximized window has an off-screen offset, top-left anchored controls
-                // are moved by it, and moved back once it is no longer maximized.
-                if (_deltaRect.X != 0 || _deltaRect.Y != 0)
+                // are moved by it once, on the first layout pass, and moved back once it is no
+                // longer maximized.
+                if (!_changeLocation && (_deltaRect.X != 0 || _deltaRect.Y != 0))
                 {
                     _changeLocation = true;
                     _offsetLocation = _deltaRect.Location;
@@ -1163,8 +1164,9 @@ namespace QuaveLio.Helper.Forms
         /// <param name="m">消息</param>
         protected override void WndProc(ref Message m)
         {
-            // Every exception from message handling is swallowed here, so a failing handler leaves
-            // the message with whatever Result it had.
+            // An exception from message handling is reported through
+            // Application.OnThreadException, as Windows Forms does for a window procedure, and the
+            // message keeps whatever Result it had.
             try
             {
                 switch (m.Msg)
@@ -1215,8 +1217,9 @@ namespace QuaveLio.Helper.Forms
                         break;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Application.OnThreadException(ex);
             }
         }
 
@@ -1251,8 +1254,9 @@ namespace QuaveLio.Helper.Forms
         protected virtual void WmNcHitTest(ref Message m)
         {
             // The low word of LParam is X and the high word is Y, in screen coordinates; it is
-            // converted to client coordinates for the tests.
-            Point p = new Point(m.LParam.ToInt32());
+            // converted to client coordinates for the tests. Only the low 32 bits are read, as a
+            // 64-bit LParam may carry a negative Y without sign extension.
+            Point p = new Point(unchecked((int)m.LParam.ToInt64()));
             p = this.PointToClient(p);
 
             // Corners are tested before edges so a point inside both a top and a left strip
@@ -1870,7 +1874,7 @@ namespace QuaveLio.Helper.Forms
                 // Only a right click on the caption opens the menu; the cursor position comes in
                 // screen coordinates in LParam.
                 case HitTestValues.HTCAPTION:
-                    TrackPopupSysMenu(m.HWnd, new Point(m.LParam.ToInt32()));
+                    TrackPopupSysMenu(m.HWnd, new Point(unchecked((int)m.LParam.ToInt64())));
                     break;
                 default:
                     break;
@@ -1909,9 +1913,12 @@ namespace QuaveLio.Helper.Forms
                     hWnd,
                     IntPtr.Zero);
 
-                // The chosen command is posted as WM_SYSCOMMAND so it runs as if picked from the
+                // A chosen command is posted as WM_SYSCOMMAND so it runs as if picked from the
                 // normal system menu.
-                NativeMethods.PostMessage(hWnd, WindowMessage.WM_SYSCOMMAND, command, IntPtr.Zero);
+                if (command != IntPtr.Zero)
+                {
+                    NativeMethods.PostMessage(hWnd, WindowMessage.WM_SYSCOMMAND, command, IntPtr.Zero);
+                }
             }
         }
 

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 using System.Windows.Forms;
 using QuaveLio.Helper.Forms.Theme;
 using QuaveLio.Helper.Forms.WndlessControls;
@@ -223,6 +224,17 @@ namespace QuaveLio.Helper.Forms.Tests
             form.Up(270, 10);
             Assert.Equal(1, help);
 
+            // A handler that throws is reported as Windows Forms reports it, not dropped.
+            Exception reported = null;
+            ThreadExceptionEventHandler report = delegate (object sender, ThreadExceptionEventArgs e) { reported = e.Exception; };
+            MouseEventHandler fail = delegate { throw new InvalidOperationException(); };
+            Application.ThreadException += report;
+            form.MouseMove += fail;
+            form.Send(0x0200 /* WM_MOUSEMOVE */, IntPtr.Zero, (IntPtr)((150 << 16) | 200));
+            form.MouseMove -= fail;
+            Application.ThreadException -= report;
+            Assert.IsType<InvalidOperationException>(reported);
+
             form.Down(360, 10);
             form.Up(360, 10);
             Assert.True(Ui.Pump(() => form.IsDisposed, 3000));
@@ -268,6 +280,29 @@ namespace QuaveLio.Helper.Forms.Tests
                 Application.DoEvents();
                 Assert.True(form.Visible);
                 Assert.False(form.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void Layout_MaximizedOverhangMovesTopLeftControlsOnce()
+        {
+            using (TestForm form = new TestForm())
+            {
+                Button child = new Button();
+                child.Location = new Point(50, 60);
+                form.Controls.Add(child);
+
+                // Before a handle exists the form reports the state it was given.
+                form.WindowState = FormWindowState.Maximized;
+                Rectangle work = Screen.GetWorkingArea(form);
+                form.Bounds = new Rectangle(work.X - 10, work.Y - 10, work.Width + 20, work.Height + 20);
+                form.PerformLayout();
+                form.PerformLayout();
+                Assert.Equal(new Point(56, 66), child.Location);
+
+                form.WindowState = FormWindowState.Normal;
+                form.PerformLayout();
+                Assert.Equal(new Point(50, 60), child.Location);
             }
         }
 
