@@ -37,9 +37,13 @@ namespace QuaveLio.Helper.Forms
             }
             set
             {
-                // Assigning a new style does not move the event subscriptions made in Init.
-                // Existing buttons stay hooked to the previous object.
-                ButtonEx._style = value;
+                // The event subscriptions made in Init move to the new style, so existing buttons
+                // follow its changes.
+                if (ButtonEx._style != value)
+                {
+                    ButtonEx._style.MoveHandlersTo(value);
+                    ButtonEx._style = value;
+                }
             }
         }
 
@@ -317,6 +321,8 @@ namespace QuaveLio.Helper.Forms
                     _verticalLayerBounds = null;
                 }
 
+                _style.StyleChanged -= new EventHandler(Style_StyleChanged);
+                _style.ColorChanged -= new EventHandler(Style_ColorChanged);
             }
             base.Dispose(disposing);
         }
@@ -558,8 +564,8 @@ namespace QuaveLio.Helper.Forms
 
             base.BackColor = Color.Transparent;
 
-            // Handlers are attached to the shared static style and are not detached in Dispose, so
-            // the style keeps a reference to every button created.
+            // Handlers are attached to the shared static style and detached in Dispose, so the
+            // style keeps a reference to every button until it is disposed.
             _style.StyleChanged += new EventHandler(Style_StyleChanged);
             _style.ColorChanged += new EventHandler(Style_ColorChanged);
 
@@ -605,11 +611,12 @@ namespace QuaveLio.Helper.Forms
             // The flag is cleared first, so while the bitmaps are rebuilt, or when fading is off,
             // the manager treats them as unavailable.
             fadeManager.IsCreateFadeBitmap = false;
-            if (_useFade)
+            if (_useFade && this.Width > 0 && this.Height > 0)
             {
                 // Both bitmaps have the control's current size, so they go stale on resize and are
-                // rebuilt in OnResize. A zero width or height makes the Bitmap constructor throw.
-                // Previous bitmaps are replaced without being disposed here.
+                // rebuilt in OnResize. A zero width or height, which the Bitmap constructor
+                // refuses, leaves them unavailable. Previous bitmaps are replaced without being
+                // disposed here.
                 fadeManager.NormalBitmap = new Bitmap(this.Width, this.Height, PixelFormat.Format32bppArgb);
                 using (Graphics g = Graphics.FromImage(fadeManager.NormalBitmap))
                 {
@@ -826,8 +833,9 @@ namespace QuaveLio.Helper.Forms
                 case ContentAlignment.MiddleRight:
                     if (hasImage)
                     {
-                        // X is set from the full image width before the width is clamped. The
-                        // image is kept 3 px from the right edge.
+                        // X is set from the full image width before the width is clamped, and set
+                        // again to the left margin when it is. The image is kept 3 px from the
+                        // right edge.
                         imageRect.X = this.Width - this.Image.Width - ButtonEx.Space;
                         if (this.Width > this.Image.Width + ButtonEx.Space * 2)
                         {
@@ -835,6 +843,7 @@ namespace QuaveLio.Helper.Forms
                         }
                         else
                         {
+                            imageRect.X = ButtonEx.Space;
                             imageRect.Width = this.Width - ButtonEx.Space * 2;
                         }
                         if (this.Height > this.Image.Height + ButtonEx.Space * 2)

@@ -161,6 +161,20 @@ namespace QuaveLio.Helper.Forms.ControlStyle
         private TextElement _text = new TextElement();
         #endregion
 
+        #region internal function
+        /// <summary>
+        /// 把事件订阅移到新样式
+        /// </summary>
+        /// <param name="style">新样式</param>
+        internal void MoveHandlersTo(ButtonExStyle style)
+        {
+            style.StyleChanged += this.StyleChanged;
+            style.ColorChanged += this.ColorChanged;
+            this.StyleChanged = null;
+            this.ColorChanged = null;
+        }
+        #endregion
+
         #region private function
         /// <summary>
         /// 引发样式改变事件

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using QuaveLio.Helper.Forms.ControlStyle;
 using QuaveLio.Helper.Forms.Utils;
@@ -338,6 +339,11 @@ namespace QuaveLio.Helper.Forms.Tests
                 Assert.Equal(frame, button.Fader.CurrentFrame);
                 Assert.Equal(2, completed);
                 Assert.Equal(ControlState.Pressed, button.State);
+
+                // With no width there is nothing to fade: the fade ends at once.
+                button.Size = new Size(0, 20);
+                button.HoverIn();
+                Assert.Equal(3, completed);
             }
         }
 
@@ -369,6 +375,21 @@ namespace QuaveLio.Helper.Forms.Tests
                 Assert.Equal(0, second.Fader.CurrentFrame);
                 AssertColor(HoverColor, CentreOf(second));
             }
+
+            // The shared style does not keep disposed buttons alive.
+            WeakReference disposed = DisposedButton();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(disposed.IsAlive);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static WeakReference DisposedButton()
+        {
+            TestButton button = new TestButton();
+            button.Dispose();
+            return new WeakReference(button);
         }
 
         [Fact]
