@@ -59,7 +59,7 @@ namespace QuaveLio.Helper.Forms
         #region property
 
         [RalreRioCategory]
-        [DefaultValue(typeof(RoundStyle), "15")]
+        [DefaultValue(RoundStyle.All)]
         public RoundStyle RoundStyle
         {
             get
@@ -185,7 +185,7 @@ namespace QuaveLio.Helper.Forms
 
         #region properties
 
-        #region ThemeStyle
+        #region ControlState
 
         protected ControlState ControlState
         {
@@ -390,7 +390,7 @@ namespace QuaveLio.Helper.Forms
                      _verticalLayerBounds[layerBoundsIndex]);
 
                 // Content is drawn before the border so the border stays on top at the edges.
-                DrawTextAndImgae(g);
+                DrawTextAndImage(g);
 
                 // The border rectangle is shrunk by one pixel so the right and bottom edges of the
                 // pen fall inside the client area. For example, a 75 x 26 button gets a 74 x 25
@@ -398,8 +398,7 @@ namespace QuaveLio.Helper.Forms
                 rect.Width -= 1;
                 rect.Height -= 1;
 
-                Color borderColor = element.BorderColor;
-                DrawHelper.DrawBorder(g, rect, _roundStyle, _radius, borderColor, element.InnerBorderColor, element.DrawInnerBorder);
+                DrawHelper.DrawBorder(g, rect, _roundStyle, _radius, element.BorderColor, element.InnerBorderColor, element.DrawInnerBorder);
 
                 // The focus ring is shown only in the Normal state. Hover and pressed looks
                 // replace it.
@@ -421,7 +420,7 @@ namespace QuaveLio.Helper.Forms
             }
         }
 
-        private void DrawTextAndImgae(Graphics g)
+        private void DrawTextAndImage(Graphics g)
         {
             Rectangle imageRect;
             Rectangle textRect;
@@ -455,10 +454,6 @@ namespace QuaveLio.Helper.Forms
             Image image = element.Bitmap.Bitmap;
             int index;
 
-            // The strip holds BitmapInfo.Count equal-width frames side by side, one frame per
-            // state.
-            int maxWidth = image.Width / element.BitmapInfo.Count;
-
             if (this.Enabled)
             {
                 switch (controlState)
@@ -490,7 +485,7 @@ namespace QuaveLio.Helper.Forms
 
             DrawPartImage(g, image, rect, element.BitmapInfo, index);
 
-            DrawTextAndImgae(g);
+            DrawTextAndImage(g);
         }
 
         /// <summary>
@@ -500,6 +495,7 @@ namespace QuaveLio.Helper.Forms
         /// </summary>
         private void DrawPartImage(Graphics g, Image image, Rectangle rect, BitmapInfo info, int index)
         {
+            // The strip holds info.Count equal-width frames side by side, one frame per state.
             int maxWidth = image.Width / info.Count;
             // For example, a 300 px wide strip with Count 5 gives 60 px frames, and index 2 starts
             // at x 120.
@@ -521,32 +517,32 @@ namespace QuaveLio.Helper.Forms
             sourceRectArr[7] = new Rectangle(sourceBeginX + info.Padding.Left, image.Height - info.Padding.Bottom, maxWidth - info.Padding.Horizontal, info.Padding.Bottom);
             sourceRectArr[8] = new Rectangle(sourceBeginX + maxWidth - info.Padding.Right, image.Height - info.Padding.Bottom, info.Padding.Right, info.Padding.Bottom);
 
-            Rectangle[] destRetArr = new Rectangle[9];
+            Rectangle[] destRectArr = new Rectangle[9];
             //top row:
             //top left
-            destRetArr[0] = new Rectangle(rect.X, rect.Y, info.Padding.Left, info.Padding.Top);
+            destRectArr[0] = new Rectangle(rect.X, rect.Y, info.Padding.Left, info.Padding.Top);
             //top center
-            destRetArr[1] = new Rectangle(rect.X + info.Padding.Left, rect.Y, rect.Width - info.Padding.Horizontal, info.Padding.Top);
+            destRectArr[1] = new Rectangle(rect.X + info.Padding.Left, rect.Y, rect.Width - info.Padding.Horizontal, info.Padding.Top);
             //top right
-            destRetArr[2] = new Rectangle(rect.Right - info.Padding.Right, rect.Y, info.Padding.Right, info.Padding.Top);
+            destRectArr[2] = new Rectangle(rect.Right - info.Padding.Right, rect.Y, info.Padding.Right, info.Padding.Top);
             //middle row:
             //left
-            destRetArr[3] = new Rectangle(rect.X, rect.Y + info.Padding.Top, info.Padding.Left, rect.Height - info.Padding.Vertical);
+            destRectArr[3] = new Rectangle(rect.X, rect.Y + info.Padding.Top, info.Padding.Left, rect.Height - info.Padding.Vertical);
             //center
-            destRetArr[4] = new Rectangle(rect.X + info.Padding.Left, rect.Y + info.Padding.Top, rect.Width - info.Padding.Horizontal, rect.Height - info.Padding.Vertical);
+            destRectArr[4] = new Rectangle(rect.X + info.Padding.Left, rect.Y + info.Padding.Top, rect.Width - info.Padding.Horizontal, rect.Height - info.Padding.Vertical);
             //right
-            destRetArr[5] = new Rectangle(rect.Right - info.Padding.Right, rect.Y + info.Padding.Top, info.Padding.Right, rect.Height - info.Padding.Vertical);
+            destRectArr[5] = new Rectangle(rect.Right - info.Padding.Right, rect.Y + info.Padding.Top, info.Padding.Right, rect.Height - info.Padding.Vertical);
             //bottom row:
             //bottom left
-            destRetArr[6] = new Rectangle(rect.X, rect.Bottom - info.Padding.Bottom, info.Padding.Left, info.Padding.Bottom);
+            destRectArr[6] = new Rectangle(rect.X, rect.Bottom - info.Padding.Bottom, info.Padding.Left, info.Padding.Bottom);
             //bottom center
-            destRetArr[7] = new Rectangle(rect.X + info.Padding.Left, rect.Bottom - info.Padding.Bottom, rect.Width - info.Padding.Horizontal, info.Padding.Bottom);
+            destRectArr[7] = new Rectangle(rect.X + info.Padding.Left, rect.Bottom - info.Padding.Bottom, rect.Width - info.Padding.Horizontal, info.Padding.Bottom);
             //bottom right
-            destRetArr[8] = new Rectangle(rect.Right - info.Padding.Right, rect.Bottom - info.Padding.Bottom, info.Padding.Right, info.Padding.Bottom);
+            destRectArr[8] = new Rectangle(rect.Right - info.Padding.Right, rect.Bottom - info.Padding.Bottom, info.Padding.Right, info.Padding.Bottom);
 
             for (int i = 0; i < 9; i++)
             {
-                g.DrawImage(image, destRetArr[i], sourceRectArr[i], GraphicsUnit.Pixel);
+                g.DrawImage(image, destRectArr[i], sourceRectArr[i], GraphicsUnit.Pixel);
             }
         }
 
@@ -598,7 +594,7 @@ namespace QuaveLio.Helper.Forms
                         // 0.3. FrameCount of 0 would divide by zero as a float and give infinity
                         // or NaN.
                         bg.Graphics.DrawImageUnscaled(_fadeManager.NormalBitmap, 0, 0);
-                        DrawHelper.DrawAlphaImage(bg.Graphics, rect, _fadeManager.HoverBitmap, (float)_fadeManager.CurrentFrame / (float)_fadeManager.FrameCount);
+                        DrawHelper.DrawAlphaImage(bg.Graphics, rect, _fadeManager.HoverBitmap, (float)_fadeManager.CurrentFrame / _fadeManager.FrameCount);
                         bg.Render();
                     }
                 }
@@ -651,7 +647,7 @@ namespace QuaveLio.Helper.Forms
             // Interval and FrameCount are updated only through the FadeInterval and FrameCount
             // setters.
             _useFade = _style.UseFade;
-            _fadeInternal = _style.FadeInterval;
+            _fadeInterval = _style.FadeInterval;
             _frameCount = _style.FrameCount;
 
             // Layer bounds depend on the theme and the per-state layers, so they are rebuilt
@@ -721,7 +717,7 @@ namespace QuaveLio.Helper.Forms
             bool hasImage = this.Image != null;
             bool hasText = this.Text.Length != 0;
 
-            // With no image and no text, both rectangles stay empty. DrawTextAndImgae then draws
+            // With no image and no text, both rectangles stay empty. DrawTextAndImage then draws
             // nothing.
             if (!hasImage && !hasText) return;
 
@@ -1029,11 +1025,11 @@ namespace QuaveLio.Helper.Forms
         {
             get
             {
-                return _fadeInternal;
+                return _fadeInterval;
             }
             set
             {
-                _fadeInternal = value;
+                _fadeInterval = value;
                 FadeManager.Interval = value;
             }
         }
@@ -1069,7 +1065,7 @@ namespace QuaveLio.Helper.Forms
 
         private bool _useFade = true;
         private int _frameCount = 10;
-        private int _fadeInternal = 30;
+        private int _fadeInterval = 30;
         #endregion
     }
 }
