@@ -925,11 +925,11 @@ namespace QuaveLio.Helper.Forms
             Type typeForm = typeof(System.Windows.Forms.Form);
             FieldInfo fiControlWidth = typeControl.GetField("clientWidth", BindingFlags.Instance | BindingFlags.NonPublic);
             FieldInfo fiControlHeight = typeControl.GetField("clientHeight", BindingFlags.Instance | BindingFlags.NonPublic);
-            FieldInfo fiFormState = typeForm.GetField("FormStateSetClientSize", BindingFlags.Static | BindingFlags.NonPublic);
-            FieldInfo fiFormStateNone = typeForm.GetField("formState", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo fiFormStateSetClientSize = typeForm.GetField("FormStateSetClientSize", BindingFlags.Static | BindingFlags.NonPublic);
+            FieldInfo fiFormState = typeForm.GetField("formState", BindingFlags.Instance | BindingFlags.NonPublic);
             // All four private members must be found; if any is missing the base implementation
             // runs instead.
-            if (fiControlWidth != null && fiControlHeight != null && fiFormStateNone != null && fiFormState != null)
+            if (fiControlWidth != null && fiControlHeight != null && fiFormState != null && fiFormStateSetClientSize != null)
             {
                 _clientSizeSet = true;
                 // Since SizeFromClientSize returns its argument unchanged, the window size equals
@@ -938,15 +938,15 @@ namespace QuaveLio.Helper.Forms
                 fiControlWidth.SetValue(this, x);
                 fiControlHeight.SetValue(this, y);
 
-                BitVector32.Section formState = (BitVector32.Section)fiFormState.GetValue(this);
-                BitVector32 state = (BitVector32)fiFormStateNone.GetValue(this);
+                BitVector32.Section formState = (BitVector32.Section)fiFormStateSetClientSize.GetValue(this);
+                BitVector32 state = (BitVector32)fiFormState.GetValue(this);
                 // The state bit is set only around OnClientSizeChanged and cleared right after, so
                 // it never stays set.
                 state[formState] = 1;
-                fiFormStateNone.SetValue(this, state);
+                fiFormState.SetValue(this, state);
                 this.OnClientSizeChanged(EventArgs.Empty);
                 state[formState] = 0;
-                fiFormStateNone.SetValue(this, state);
+                fiFormState.SetValue(this, state);
             }
             else
             {
@@ -987,15 +987,15 @@ namespace QuaveLio.Helper.Forms
             {
                 int cWidth = bounds.Width - empty.Width;
                 // Example: width 400 with factor 1.25 gives Math.Round(500.0) = 500.
-                result.Width = ((int)Math.Round((double)(cWidth * factor.Width))) + empty.Width;
+                result.Width = ((int)Math.Round(cWidth * factor.Width)) + empty.Width;
             }
             if (
                 !this.GetStyle(ControlStyles.FixedHeight) &&
                 ((specified & BoundsSpecified.Height) != BoundsSpecified.None)
                )
             {
-                int cHegiht = bounds.Height - empty.Height;
-                result.Height = ((int)Math.Round((double)(cHegiht * factor.Height))) + empty.Height;
+                int cHeight = bounds.Height - empty.Height;
+                result.Height = ((int)Math.Round(cHeight * factor.Height)) + empty.Height;
             }
 
             return result;
@@ -1010,27 +1010,27 @@ namespace QuaveLio.Helper.Forms
         {
             // The limits are read before the base scaling, then scaled by hand and written back
             // afterwards.
-            Size sizeTMP = MinimumSize;
-            Size sizeTMP1 = MaximumSize;
+            Size minimumSize = MinimumSize;
+            Size maximumSize = MaximumSize;
             Size empty = SizeFromClientSize(Size.Empty);
 
             base.ScaleControl(factor, specified);
 
             // An empty limit means no limit and is kept empty rather than scaled.
-            if (sizeTMP != Size.Empty)
+            if (minimumSize != Size.Empty)
             {
-                sizeTMP -= empty;
+                minimumSize -= empty;
                 // Example: minimum 200x100 at factor 1.5 becomes 300x150.
-                sizeTMP = new Size((int)Math.Round((double)(sizeTMP.Width * factor.Width)), (int)Math.Round((double)(sizeTMP.Height * factor.Height))) + empty;
+                minimumSize = new Size((int)Math.Round(minimumSize.Width * factor.Width), (int)Math.Round(minimumSize.Height * factor.Height)) + empty;
             }
-            if (sizeTMP1 != Size.Empty)
+            if (maximumSize != Size.Empty)
             {
-                sizeTMP1 -= empty;
-                sizeTMP1 = new Size((int)Math.Round((double)(sizeTMP1.Width * factor.Width)), (int)Math.Round((double)(sizeTMP1.Height * factor.Height))) + empty;
+                maximumSize -= empty;
+                maximumSize = new Size((int)Math.Round(maximumSize.Width * factor.Width), (int)Math.Round(maximumSize.Height * factor.Height)) + empty;
             }
 
-            MinimumSize = sizeTMP;
-            MaximumSize = sizeTMP1;
+            MinimumSize = minimumSize;
+            MaximumSize = maximumSize;
         }
 
         /// <summary>
@@ -1579,8 +1579,8 @@ namespace QuaveLio.Helper.Forms
 
             // Without maximize or minimize the close button stands alone, which GetRoundStyle maps
             // to rounding both bottom corners.
-            bool flag = !base.MaximizeBox && !base.MinimizeBox;
-            _wndlessCloseBox.BoxOrder = flag ? ControlBoxOrder.All : ControlBoxOrder.Last;
+            bool closeBoxAlone = !base.MaximizeBox && !base.MinimizeBox;
+            _wndlessCloseBox.BoxOrder = closeBoxAlone ? ControlBoxOrder.All : ControlBoxOrder.Last;
             // Buttons are stacked right to left from the right border. Example: width 400, padding
             // 4, offset -8 puts close at x 400-4-45-8 = 343, maximize at 313 and minimize at 283.
             _wndlessCloseBox.Location = new Point(clipRect.Right - _borderPadding.Right - CloseBoxSize.Width + _controlBoxOffset.X, clipRect.Y + _borderPadding.Top + _controlBoxOffset.Y);
@@ -1618,8 +1618,8 @@ namespace QuaveLio.Helper.Forms
                 _wndlessControlManager.Controls.Add(_wndlessMaximizeBox);
             }
 
-            bool flag = !base.MinimizeBox;
-            _wndlessMaximizeBox.BoxOrder = flag ? ControlBoxOrder.First : ControlBoxOrder.Middle;
+            bool maximizeBoxFirst = !base.MinimizeBox;
+            _wndlessMaximizeBox.BoxOrder = maximizeBoxFirst ? ControlBoxOrder.First : ControlBoxOrder.Middle;
             _wndlessMaximizeBox.Location = new Point(clipRect.Right - _borderPadding.Right - CloseBoxSize.Width - MaximizeBoxSize.Width + _controlBoxOffset.X, clipRect.Y + _borderPadding.Top + _controlBoxOffset.Y);
             _wndlessMaximizeBox.Size = MaximizeBoxSize;
             _wndlessMaximizeBox.Visible = base.ControlBox && base.MaximizeBox;
@@ -1653,17 +1653,17 @@ namespace QuaveLio.Helper.Forms
                 _wndlessControlManager.Controls.Add(_wndlessMinimizeBox);
             }
 
-            int length = (clipRect.Right - _borderPadding.Right - CloseBoxSize.Width - MinimizeBoxSize.Width + _controlBoxOffset.X);
+            int left = (clipRect.Right - _borderPadding.Right - CloseBoxSize.Width - MinimizeBoxSize.Width + _controlBoxOffset.X);
             int top = clipRect.Y + _borderPadding.Top + _controlBoxOffset.Y;
 
             // The position is kept while the maximize button is hidden only if MaximizeBox is
             // false; a hidden button still takes space when ControlBox is off.
             if (base.MaximizeBox)
             {
-                length -= MaximizeBoxSize.Width;
+                left -= MaximizeBoxSize.Width;
             }
 
-            _wndlessMinimizeBox.Location = new Point(length, top);
+            _wndlessMinimizeBox.Location = new Point(left, top);
             _wndlessMinimizeBox.BoxOrder = ControlBoxOrder.First;
             _wndlessMinimizeBox.Size = MinimizeBoxSize;
             _wndlessMinimizeBox.Visible = base.ControlBox && base.MinimizeBox;
@@ -1692,19 +1692,19 @@ namespace QuaveLio.Helper.Forms
                 _wndlessControlManager.Controls.Add(_wndlessHelpBox);
             }
 
-            int length = clipRect.Right - _borderPadding.Right - CloseBoxSize.Width - HelpBoxSize.Width + _controlBoxOffset.X;
+            int left = clipRect.Right - _borderPadding.Right - CloseBoxSize.Width - HelpBoxSize.Width + _controlBoxOffset.X;
             int top = clipRect.Y + _borderPadding.Top + _controlBoxOffset.Y;
 
             if (base.MaximizeBox)
             {
-                length -= MaximizeBoxSize.Width;
+                left -= MaximizeBoxSize.Width;
             }
             if (base.MinimizeBox)
             {
-                length -= MinimizeBoxSize.Width;
+                left -= MinimizeBoxSize.Width;
             }
 
-            _wndlessHelpBox.Location = new Point(length, top);
+            _wndlessHelpBox.Location = new Point(left, top);
             _wndlessHelpBox.Size = HelpBoxSize;
             _wndlessHelpBox.Visible = base.ControlBox && base.HelpButton;
             _wndlessHelpBox.BoxOrder = ControlBoxOrder.First;
@@ -1806,20 +1806,20 @@ namespace QuaveLio.Helper.Forms
                 minimumSize = GetDefaultMinTrackSize();
             }
 
-            bool flag1 = false;
+            bool grown = false;
             Size size = Size;
             if (size.Width < minimumSize.Width)
             {
                 size.Width = minimumSize.Width;
-                flag1 = true;
+                grown = true;
             }
             if (size.Height < minimumSize.Height)
             {
                 size.Height = minimumSize.Height;
-                flag1 = true;
+                grown = true;
             }
             // Size is assigned only if a dimension grew, to avoid a needless resize.
-            if (flag1)
+            if (grown)
             {
                 Size = size;
             }
@@ -2130,7 +2130,7 @@ namespace QuaveLio.Helper.Forms
 
 
 
-        #region IControlBoxPaint implemeatation
+        #region IControlBoxPaint implementation
         void IControlBoxPaint.PaintControlBox(Graphics g, Rectangle bounds, ControlState state, ControlBoxStyle boxStyle, ControlBoxOrder boxOrder)
         {
             PaintControlBox(g, bounds, state, boxStyle, boxOrder);
@@ -2139,7 +2139,7 @@ namespace QuaveLio.Helper.Forms
 
 
 
-        #region ISupportInitialize implemeatation
+        #region ISupportInitialize implementation
         public void BeginInit()
         {
         }
